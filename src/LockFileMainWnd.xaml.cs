@@ -53,7 +53,7 @@ namespace GARDABEX.LockFile {
         if (!_Locked) { // locking
           // Open a stream on the file as read write
           try {
-            // FileStream opened without a FileShare argument defaults to no sharing, so other
+            // File.Open without a FileShare argument opens with FileShare.None, so other
             // programs cannot open the file while this stream is held.
             _Stream = File.Open(_Filespec, FileMode.Open, FileAccess.ReadWrite);
             }
